@@ -1089,6 +1089,7 @@ namespace Jailbreak
                     inline = reader.ReadLine();
                     hintsDisplayed = int.Parse(inline);
                     reader.Close();
+                    this.textBox1.Visibility = System.Windows.Visibility.Visible;
                 }
                 catch (Exception ex)
                 {
